@@ -36,7 +36,7 @@ public class PluginTests(LoadedPlugin plugin) : IClassFixture<LoadedPlugin>
         return group;
     }
 
-    /// <summary>Binds one of each engine group and lists every binding as "Group.Action: node".</summary>
+    /// <summary>Binds one of each engine group and lists every binding with its "Group.Action" and priority.</summary>
     private static List<(string Action, string Node, int Priority)> BindEveryGroup() =>
         typeof(InputGroup).Assembly.GetTypes().Where(type => type.IsSubclassOf(typeof(InputGroup)))
             .Select(type => Bound((InputGroup)Activator.CreateInstance(type)))
