@@ -488,7 +488,7 @@ public class KeyboardMapperBepinEX : BasePlugin
         /// The float3 variant: it swaps the components with YX and extends them with XY_, so it can
         /// serve 3D look actions such as CameraLook.
         /// </summary>
-        static IInputNode<float3> screenCameraDirection() => InputNode.XY_(InputNode.YX(ScreenCameraDirection()));
+        static IInputNode<float3> ScreenCameraDirection3D() => InputNode.XY_(InputNode.YX(ScreenCameraDirection()));
 
         /// <summary>
         /// Both overloads gate the arrow-key direction on Control not being held, so Ctrl with the
@@ -496,7 +496,7 @@ public class KeyboardMapperBepinEX : BasePlugin
         /// type.
         /// </summary>
         static void BindNormalCamera(Analog3DAction action) => 
-            action.AddBinding(InputNode.Gate(screenCameraDirection(), true, false, InputNode.Invert(InputNode.Key(Control.Value))));
+            action.AddBinding(InputNode.Gate(ScreenCameraDirection3D(), true, false, InputNode.Invert(InputNode.Key(Control.Value))));
 
         static void BindNormalCamera(Analog2DAction action) => 
             action.AddBinding(InputNode.Gate(ScreenCameraDirection(), true, false, InputNode.Invert(InputNode.Key(Control.Value))));
