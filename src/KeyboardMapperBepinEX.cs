@@ -220,34 +220,34 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // The left button drives Interact, and through ToAnalog with 8f it also
                         // drives Strength. The right button grabs, the middle button opens Menu,
                         // and R and mouse button 4 both trigger Secondary.
-                        inputs.Interact.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.MouseButton(MouseButtonLeft.Value)));
+                        inputs.Interact.AddBinding(InputNode.PrimarySecondary(InputNode.MouseButton(MouseButtonLeft.Value)));
                         inputs.Strength.AddBinding(InputNode.PrimarySecondary(InputNode.ToAnalog(InputNode.MouseButton(MouseButtonLeft.Value), 8f)));
-                        inputs.Grab.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.MouseButton(MouseButtonRight.Value)));
-                        inputs.Menu.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.MouseButton(MouseButtonMiddle.Value)));
-                        inputs.Secondary.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Key(R.Value)));
-                        inputs.Secondary.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.MouseButton(MouseButton4.Value)));
+                        inputs.Grab.AddBinding(InputNode.PrimarySecondary(InputNode.MouseButton(MouseButtonRight.Value)));
+                        inputs.Menu.AddBinding(InputNode.PrimarySecondary(InputNode.MouseButton(MouseButtonMiddle.Value)));
+                        inputs.Secondary.AddBinding(InputNode.PrimarySecondary(InputNode.Key(R.Value)));
+                        inputs.Secondary.AddBinding(InputNode.PrimarySecondary(InputNode.MouseButton(MouseButton4.Value)));
                         inputs.TouchAxis.AddBinding(InputNode.PrimarySecondary(InputNode.MouseScroll(false)));
-                        inputs.Interact.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Key(Y.Value)));
-                        inputs.Menu.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Key(T.Value)));
+                        inputs.Interact.AddBinding(InputNode.PrimarySecondary(InputNode.Key(Y.Value)));
+                        inputs.Menu.AddBinding(InputNode.PrimarySecondary(InputNode.Key(T.Value)));
                         // FocusUI is a left click gated by Control, at priority 10. A Ctrl+click
                         // also satisfies the plain left-button Interact binding above, which has
                         // no priority argument.
-                        inputs.FocusUI.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Gate(InputNode.MouseButton(MouseButtonLeft.Value), (IInputNode<bool>)InputNode.Key(Control.Value))), priority: 10);
-                        inputs.ToggleEditMode.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Key(F2.Value)));
+                        inputs.FocusUI.AddBinding(InputNode.PrimarySecondary(InputNode.Gate(InputNode.MouseButton(MouseButtonLeft.Value), InputNode.Key(Control.Value))), priority: 10);
+                        inputs.ToggleEditMode.AddBinding(InputNode.PrimarySecondary(InputNode.Key(F2.Value)));
                         break;
                     }
                 case CommonActionsInputs inputs:
                     {
                         // Save is Ctrl+S and Duplicate is Ctrl+D.
-                        inputs.Save.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Gate((IInputNode<bool>)InputNode.Key(S.Value), (IInputNode<bool>)InputNode.Key(Control.Value))));
-                        inputs.Duplicate.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Gate((IInputNode<bool>)InputNode.Key(D.Value), (IInputNode<bool>)InputNode.Key(Control.Value))));
+                        inputs.Save.AddBinding(InputNode.PrimarySecondary(InputNode.Gate(InputNode.Key(S.Value), InputNode.Key(Control.Value))));
+                        inputs.Duplicate.AddBinding(InputNode.PrimarySecondary(InputNode.Gate(InputNode.Key(D.Value), InputNode.Key(Control.Value))));
                         // Destroy is D with both Shift and Control held, at priority 10.
                         // Ctrl+Shift+D also meets Duplicate's Ctrl+D gate; only the Destroy
                         // binding is given a priority.
-                        inputs.Destroy.AddBinding(InputNode.PrimarySecondary(InputNode.Gate((IInputNode<bool>)InputNode.Key(D.Value),
-                                                                                        (IInputNode<bool>)InputNode.All((IInputNode<bool>)InputNode.Key(Shift.Value), (IInputNode<bool>)InputNode.Key(Control.Value)))), priority: 10);
+                        inputs.Destroy.AddBinding(InputNode.PrimarySecondary(InputNode.Gate(InputNode.Key(D.Value),
+                                                                                        InputNode.All(InputNode.Key(Shift.Value), InputNode.Key(Control.Value)))), priority: 10);
                         // Delete alone also destroys, with no modifier.
-                        inputs.Destroy.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Key(Delete.Value)));
+                        inputs.Destroy.AddBinding(InputNode.PrimarySecondary(InputNode.Key(Delete.Value)));
                         break;
                     }
                 // This group matches but gets no binding at all. Because it has its own case, it
@@ -259,7 +259,7 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // Paste uses KeyRepeat for V while Control is held, unlike the plain Key
                         // nodes elsewhere. V without Control goes to ActivateTalk in GlobalActions
                         // instead.
-                        inputs.Paste.AddBinding(InputNode.Gate((IInputNode<bool>)InputNode.KeyRepeat(V.Value), (IInputNode<bool>)InputNode.Key(Control.Value)));
+                        inputs.Paste.AddBinding(InputNode.Gate(InputNode.KeyRepeat(V.Value), InputNode.Key(Control.Value)));
                         break;
                     }
                 case PhotoInputs inputs:
@@ -267,15 +267,15 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // Print and P each give two combinations: with Shift they take a photo,
                         // and with Control they start the timer photo. Holding both modifiers
                         // satisfies both gates.
-                        inputs.TakePhoto.AddBinding(InputNode.Gate((IInputNode<bool>)InputNode.Key(Print.Value), (IInputNode<bool>)InputNode.Key(Shift.Value)));
-                        inputs.StartTimerPhoto.AddBinding(InputNode.Gate((IInputNode<bool>)InputNode.Key(Print.Value), (IInputNode<bool>)InputNode.Key(Control.Value)));
-                        inputs.TakePhoto.AddBinding(InputNode.Gate((IInputNode<bool>)InputNode.Key(P.Value), (IInputNode<bool>)InputNode.Key(Shift.Value)));
-                        inputs.StartTimerPhoto.AddBinding(InputNode.Gate((IInputNode<bool>)InputNode.Key(P.Value), (IInputNode<bool>)InputNode.Key(Control.Value)));
+                        inputs.TakePhoto.AddBinding(InputNode.Gate(InputNode.Key(Print.Value), InputNode.Key(Shift.Value)));
+                        inputs.StartTimerPhoto.AddBinding(InputNode.Gate(InputNode.Key(Print.Value), InputNode.Key(Control.Value)));
+                        inputs.TakePhoto.AddBinding(InputNode.Gate(InputNode.Key(P.Value), InputNode.Key(Shift.Value)));
+                        inputs.StartTimerPhoto.AddBinding(InputNode.Gate(InputNode.Key(P.Value), InputNode.Key(Control.Value)));
                         break;
                     }
                 case LaserHoldInputs inputs:
                     {
-                        inputs.Align.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.MouseButton(MouseButtonLeft.Value)));
+                        inputs.Align.AddBinding(InputNode.PrimarySecondary(InputNode.MouseButton(MouseButtonLeft.Value)));
                         // Slide takes the vertical scroll and Rotate takes the horizontal scroll.
                         // Each passes through dT_inv and is scaled by ScrollWheelGrabMoveSpeed,
                         // cast to float.
@@ -287,7 +287,7 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // but only while Shift and E are both held.
                         inputs.Rotate.AddBinding(InputNode.PrimarySecondary(InputNode.Gate(InputNode.X(InputNode.Multiply(InputNode.MouseMovement(),
                                                                                                                         InputNode.Setting((MouseSettings s) => s.ActualRotateSpeed))),
-                                                                        InputNode.All((IInputNode<bool>)InputNode.Key(Shift.Value), (IInputNode<bool>)InputNode.Key(E.Value)))));
+                                                                        InputNode.All(InputNode.Key(Shift.Value), InputNode.Key(E.Value)))));
                         // The mouse axes are swapped and the new second axis is flipped. A
                         // movement of (3, 2) becomes (2, 3) after YX and (2, -3) after the
                         // multiply, then is scaled by ActualFreeformRotateSpeed. The gate needs E
@@ -296,14 +296,14 @@ public class KeyboardMapperBepinEX : BasePlugin
                         inputs.FreeformRotateDelta.AddBinding(InputNode.PrimarySecondary(
                                                                                         InputNode.XYZ(InputNode.Gate(InputNode.Multiply(InputNode.Multiply(InputNode.YX(InputNode.MouseMovement()), new float2(1f, -1f)),
                                                                                                                             InputNode.Setting((MouseSettings s) => s.ActualFreeformRotateSpeed)),
-                                                                                                InputNode.All((IInputNode<bool>)InputNode.Invert(InputNode.Key(Shift.Value)), (IInputNode<bool>)InputNode.Key(E.Value)))))
+                                                                                                InputNode.All(InputNode.Invert(InputNode.Key(Shift.Value)), InputNode.Key(E.Value)))))
                         );
                         // FreezeCursor fires on E alone, so it is on whenever either rotation
                         // binding above is active.
-                        inputs.FreezeCursor.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Key(E.Value)));
+                        inputs.FreezeCursor.AddBinding(InputNode.PrimarySecondary(InputNode.Key(E.Value)));
                         // ScaleDelta reads the vertical scroll while Shift is held, at priority
                         // 10. The Slide binding above reads the same scroll with no gate.
-                        inputs.ScaleDelta.AddBinding(InputNode.PrimarySecondary(InputNode.Gate(InputNode.Y((IInputNode<float2>)InputNode.MouseScroll()), (IInputNode<bool>)InputNode.Key(Shift.Value))), priority: 10);
+                        inputs.ScaleDelta.AddBinding(InputNode.PrimarySecondary(InputNode.Gate(InputNode.Y(InputNode.MouseScroll()), InputNode.Key(Shift.Value))), priority: 10);
                         break;
                     }
                 case GlobalActions inputs:
@@ -312,27 +312,27 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // PrimarySecondary. ActivateTalk passes V only while Control is not held,
                         // so Ctrl+V pastes without also talking. Mouse button 5 talks with no
                         // condition.
-                        inputs.ToggleDash.AddBinding((IInputNode<bool>)InputNode.Key(Escape.Value));
-                        inputs.ActivateTalk.AddBinding((IInputNode<bool>)InputNode.Gate((IInputNode<bool>)InputNode.Key(V.Value), (IInputNode<bool>)InputNode.Invert((IInputNode<bool>)InputNode.Key(Control.Value))));
-                        inputs.ActivateTalk.AddBinding((IInputNode<bool>)InputNode.MouseButton(MouseButton5.Value));
-                        inputs.ToggleMute.AddBinding((IInputNode<bool>)InputNode.Key(M.Value));
+                        inputs.ToggleDash.AddBinding(InputNode.Key(Escape.Value));
+                        inputs.ActivateTalk.AddBinding(InputNode.Gate(InputNode.Key(V.Value), InputNode.Invert(InputNode.Key(Control.Value))));
+                        inputs.ActivateTalk.AddBinding(InputNode.MouseButton(MouseButton5.Value));
+                        inputs.ToggleMute.AddBinding(InputNode.Key(M.Value));
                         break;
                     }
                 case UndoInputs inputs:
                     {
                         // Plain Y stays an Interact binding; only Y with Control redoes.
-                        inputs.Undo.AddBinding((IInputNode<bool>)InputNode.Gate((IInputNode<bool>)InputNode.Key(Z.Value), (IInputNode<bool>)InputNode.Key(Control.Value)));
-                        inputs.Redo.AddBinding((IInputNode<bool>)InputNode.Gate((IInputNode<bool>)InputNode.Key(Y.Value), (IInputNode<bool>)InputNode.Key(Control.Value)));
+                        inputs.Undo.AddBinding(InputNode.Gate(InputNode.Key(Z.Value), InputNode.Key(Control.Value)));
+                        inputs.Redo.AddBinding(InputNode.Gate(InputNode.Key(Y.Value), InputNode.Key(Control.Value)));
                         break;
                     }
                 case ScreenInputs inputs:
                     {
-                        inputs.ToggleFirstAndThirdPerson.AddBinding((IInputNode<bool>)InputNode.Key(F5.Value));
-                        inputs.ToggleFreeformCamera.AddBinding((IInputNode<bool>)InputNode.Key(F6.Value));
+                        inputs.ToggleFirstAndThirdPerson.AddBinding(InputNode.Key(F5.Value));
+                        inputs.ToggleFreeformCamera.AddBinding(InputNode.Key(F6.Value));
                         // F with Control focuses and F with Alt unfocuses. With neither modifier
                         // held, F does nothing in this group.
-                        inputs.Focus.AddBinding((IInputNode<bool>)InputNode.Gate((IInputNode<bool>)InputNode.Key(F.Value), (IInputNode<bool>)InputNode.Key(Control.Value)));
-                        inputs.Unfocus.AddBinding((IInputNode<bool>)InputNode.Gate((IInputNode<bool>)InputNode.Key(F.Value), (IInputNode<bool>)InputNode.Key(Alt.Value)));
+                        inputs.Focus.AddBinding(InputNode.Gate(InputNode.Key(F.Value), InputNode.Key(Control.Value)));
+                        inputs.Unfocus.AddBinding(InputNode.Gate(InputNode.Key(F.Value), InputNode.Key(Alt.Value)));
                         break;
                     }
                 case ScreenCameraInputs inputs:
@@ -346,8 +346,8 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // priority 10. ResetPan applies MultiTap, with 2 and 0.25f, to a constant
                         // true gated on the same pair. It therefore depends only on pressing that
                         // combination, not on any movement.
-                        inputs.Pan.AddBinding(InputNode.Gate(InputNode.MouseMovement(), true, false, (IInputNode<bool>)InputNode.Key(Control.Value), (IInputNode<bool>)InputNode.MouseButton(MouseButtonRight.Value)), priority: 10);
-                        inputs.ResetPan.AddBinding(InputNode.MultiTap(InputNode.Gate(InputNode.Constant(value: true), false, false, (IInputNode<bool>)InputNode.Key(Control.Value), (IInputNode<bool>)InputNode.MouseButton(MouseButtonRight.Value)), 2, 0.25f, true), priority: 10);
+                        inputs.Pan.AddBinding(InputNode.Gate(InputNode.MouseMovement(), true, false, InputNode.Key(Control.Value), InputNode.MouseButton(MouseButtonRight.Value)), priority: 10);
+                        inputs.ResetPan.AddBinding(InputNode.MultiTap(InputNode.Gate(InputNode.Constant(value: true), false, false, InputNode.Key(Control.Value), InputNode.MouseButton(MouseButtonRight.Value)), 2, 0.25f, true), priority: 10);
                         // NoBlocks wraps both right-button head-look bindings. AlignHeadLook
                         // applies MultiTap, with 2 and 0.25f, to the same button that drives
                         // ForceHeadLook.
@@ -360,12 +360,12 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // LockCursor is a constant true gated on Control and the right button. Pan
                         // reads it back through GroupAction by the string "LockCursor", so that
                         // string must match the action's name in the group.
-                        inputs.LockCursor.AddBinding(InputNode.Gate(InputNode.Constant(value: true), true, true, (IInputNode<bool>)InputNode.Key(Control.Value), (IInputNode<bool>)InputNode.MouseButton(MouseButtonRight.Value)));
+                        inputs.LockCursor.AddBinding(InputNode.Gate(InputNode.Constant(value: true), true, true, InputNode.Key(Control.Value), InputNode.MouseButton(MouseButtonRight.Value)));
                         // The vertical scroll is negated before use, so a positive scroll Y gives
                         // a negative Zoom input. This only applies while Control is held.
-                        inputs.Zoom.AddBinding(InputNode.Gate(InputNode.dT_inv(InputNode.Negate(InputNode.Y((IInputNode<float2>)InputNode.MouseScroll()))), (IInputNode<bool>)InputNode.Key(Control.Value)));
+                        inputs.Zoom.AddBinding(InputNode.Gate(InputNode.dT_inv(InputNode.Negate(InputNode.Y(InputNode.MouseScroll()))), InputNode.Key(Control.Value)));
                         inputs.Pan.AddBinding(InputNode.Gate(InputNode.dT_inv(InputNode.Multiply(InputNode.MouseMovement(), InputNode.Setting((MouseSettings s) => s.ActualPanSpeed))),
-                                                                                (IInputNode<bool>)InputNode.GroupAction<bool>("LockCursor"), onlyIfNotBlocked: true));
+                                                                                InputNode.GroupAction<bool>("LockCursor"), onlyIfNotBlocked: true));
                         break;
                     }
                 case FreeformCameraInputs inputs:
@@ -375,8 +375,8 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // not held, and the outer gate only while LockCursor is on.
                         inputs.CameraLook.AddBinding(InputNode.Gate(InputNode.Gate(InputNode.dT_inv(InputNode.Multiply(InputNode.XY_(InputNode.YX(InputNode.MouseMovement())),
                                                                                                 InputNode.Setting((MouseSettings s) => s.ActualLookSpeed))), 
-                                                                            (IInputNode<bool>)InputNode.Invert((IInputNode<bool>)InputNode.Key(Alt.Value)), false, false), 
-                                                                        (IInputNode<bool>)InputNode.GroupAction<bool>("LockCursor")));
+                                                                            InputNode.Invert(InputNode.Key(Alt.Value)), false, false), 
+                                                                        InputNode.GroupAction<bool>("LockCursor")));
                         // Adds the arrow keys through the 3D overload, because CameraLook takes
                         // float3 values.
                         BindNormalCamera(inputs.CameraLook);
@@ -384,18 +384,18 @@ public class KeyboardMapperBepinEX : BasePlugin
                         // CameraOrbit uses the same movement without the swap, but passes only
                         // while Alt is held. Alt therefore chooses between looking and orbiting.
                         inputs.CameraOrbit.AddBinding(InputNode.Gate(InputNode.Gate(InputNode.dT_inv(InputNode.Multiply(InputNode.MouseMovement(), InputNode.Setting((MouseSettings s) => s.ActualLookSpeed))),
-                                                                            (IInputNode<bool>)InputNode.Key(Alt.Value), false, false),
-                                                                    (IInputNode<bool>)InputNode.GroupAction<bool>("LockCursor")));
+                                                                            InputNode.Key(Alt.Value), false, false),
+                                                                    InputNode.GroupAction<bool>("LockCursor")));
                         // CameraMove reuses the WASD locomotion with a fast multiplier of 4 and a
                         // Relative reference. Like CameraZoom below, it only passes while
                         // LockCursor is on.
-                        inputs.CameraMove.AddBinding(InputNode.Gate(InputLocomotion(overrideFast: 4f, overrideReference: LocomotionReference.Relative), (IInputNode<bool>)InputNode.GroupAction<bool>("LockCursor")));
-                        inputs.CameraZoom.AddBinding(InputNode.Gate(InputNode.dT_inv(InputNode.Negate(InputNode.Y((IInputNode<float2>)InputNode.MouseScroll()))), (IInputNode<bool>)InputNode.GroupAction<bool>("LockCursor")));
+                        inputs.CameraMove.AddBinding(InputNode.Gate(InputLocomotion(overrideFast: 4f, overrideReference: LocomotionReference.Relative), InputNode.GroupAction<bool>("LockCursor")));
+                        inputs.CameraZoom.AddBinding(InputNode.Gate(InputNode.dT_inv(InputNode.Negate(InputNode.Y(InputNode.MouseScroll()))), InputNode.GroupAction<bool>("LockCursor")));
 
                         // The cursor locks while the right button is held together with either
                         // Control or Alt. Accepting Alt is what lets the orbit binding above
                         // receive movement.
-                        inputs.LockCursor.AddBinding(InputNode.Gate(InputNode.Constant(value: true), true, true, (IInputNode<bool>)InputNode.Any(InputNode.Key(Control.Value), InputNode.Key(Alt.Value)), (IInputNode<bool>)InputNode.MouseButton(MouseButtonRight.Value)));
+                        inputs.LockCursor.AddBinding(InputNode.Gate(InputNode.Constant(value: true), true, true, InputNode.Any(InputNode.Key(Control.Value), InputNode.Key(Alt.Value)), InputNode.MouseButton(MouseButtonRight.Value)));
                         break;
                     }
                 case HeadInputs inputs:
@@ -412,7 +412,7 @@ public class KeyboardMapperBepinEX : BasePlugin
                         inputs.NextModule.AddBinding(InputNode.Key(PageUp.Value));
                         // Vertical scroll with Control changes self scale. UICameraInputs uses the
                         // same combination for Zoom, but in its own group.
-                        inputs.SelfScaleDelta.AddBinding(InputNode.Gate(InputNode.Y((IInputNode<float2>)InputNode.MouseScroll()), (IInputNode<bool>)InputNode.Key(Control.Value)));
+                        inputs.SelfScaleDelta.AddBinding(InputNode.Gate(InputNode.Y(InputNode.MouseScroll()), InputNode.Key(Control.Value)));
                         break;
                     }
                 case SmoothLocomotionInputs inputs:
@@ -455,8 +455,8 @@ public class KeyboardMapperBepinEX : BasePlugin
                 case DevToolInputs devTool:
                     // Reads the two devtip entries, wrapped in PrimarySecondary like the
                     // interaction bindings.
-                    devTool.Focus.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Key(devtip_Focus.Value)));
-                    devTool.Inspector.AddBinding(InputNode.PrimarySecondary((IInputNode<bool>)InputNode.Key(devtip_Inspector.Value)));
+                    devTool.Focus.AddBinding(InputNode.PrimarySecondary(InputNode.Key(devtip_Focus.Value)));
+                    devTool.Inspector.AddBinding(InputNode.PrimarySecondary(InputNode.Key(devtip_Inspector.Value)));
                     break;
                 // Any other group is left unbound. The prefix still returns false, so the game's
                 // own Bind never handles it, and the only trace is a UniLog warning naming the
@@ -527,7 +527,7 @@ public class KeyboardMapperBepinEX : BasePlugin
                 InputNode.Key(D.Value)
             }, 2), InputNode.Key(Shift.Value));
             // Slow is toggled by Z through Toggle rather than held.
-            locomotion.Slow = InputNode.Toggle((IInputNode<bool>)InputNode.Key(Z.Value));
+            locomotion.Slow = InputNode.Toggle(InputNode.Key(Z.Value));
             // Each override is assigned only when a value is given; otherwise the object keeps
             // whatever its constructor set. The freeform camera passes 4 and Relative, while
             // smooth locomotion passes nothing.
