@@ -536,7 +536,7 @@ public class KeyboardMapperBepinEX : BasePlugin
             if (overrideSlow.HasValue)
                 locomotion.SlowMultiplier = overrideSlow.Value;
             if (overrideReference.HasValue)
-                locomotion.OverrideReference = new LocomotionReference?(overrideReference.Value);
+                locomotion.OverrideReference = overrideReference.Value;
             return locomotion;
         }
     }
